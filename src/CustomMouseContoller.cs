@@ -1,0 +1,181 @@
+using UnityEngine;
+
+/// <summary>
+/// Tells apart hold, click and double click for the left and right mouse buttons from per-frame
+/// button state.
+/// </summary>
+public class CustomMouseContoller : MonoBehaviour
+{
+    private bool mouseClicksStarted;
+    private int mouseClicks = 0;
+    private float mouseTimerLimit = 0.25f;
+
+    private Enums.MouseButton previousClickedButton = Enums.MouseButton.NONE;
+    private Enums.MouseButton currentClickedButton = Enums.MouseButton.NONE;
+
+    private float dragTimeLimit = 1;
+    /// <summary>
+    /// This starts true, so the first release after startup only clears it.
+    /// </summary>
+    private bool isDragStarted = true;
+
+    public void Update()
+    {
+        if (Input.GetMouseButton(0))
+        {
+            OnButtonHold(Enums.MouseButton.LEFT_BUTTON);
+        }
+
+        if (Input.GetMouseButton(1))
+        {
+            OnButtonHold(Enums.MouseButton.RIGHT_BUTTON);
+        }
+
+        if (Input.GetMouseButtonUp(0)) {
+            // A release that finds isDragStarted set only clears it and returns, so that press
+            // adds no click.
+            if (isDragStarted)
+            {
+                isDragStarted = false;
+                return;
+            }
+            OnButtonReleased(Enums.MouseButton.LEFT_BUTTON);
+            
+        }
+
+        if (Input.GetMouseButtonUp(1)) {
+            if (isDragStarted)
+            {
+                isDragStarted = false;
+                return;
+            }
+            OnButtonReleased(Enums.MouseButton.RIGHT_BUTTON);
+        }
+            
+        
+    }
+
+
+    /// <summary>
+    /// Fires the hold callback once, on the first frame a button reads down. isDragStarted then
+    /// blocks repeats until a release clears it.
+    /// </summary>
+    private void OnButtonHold(Enums.MouseButton button)
+    {
+        
+        if (isDragStarted)
+        {
+               return;
+        }
+
+        isDragStarted = true;
+        previousClickedButton = currentClickedButton;
+        currentClickedButton = button;
+        if (currentClickedButton == Enums.MouseButton.LEFT_BUTTON)
+        {
+            OnLeftButtonHold();
+        }
+        else
+        {
+            OnRightButtonHold();
+        }
+
+        isDragStarted = true;
+
+        // Both buttons reset to NONE so a hold is never paired with a later click.
+        currentClickedButton = Enums.MouseButton.NONE;
+        previousClickedButton = Enums.MouseButton.NONE;
+    }
+
+    private void OnButtonReleased(Enums.MouseButton button)
+    {
+        previousClickedButton = currentClickedButton;
+        currentClickedButton = button;
+        mouseClicks++;
+        if (mouseClicksStarted)
+        {
+            return;
+        }
+        mouseClicksStarted = true;
+        // Invoke looks the method up by name, so renaming CheckMouseDoubleClick breaks this
+        // without a compile error. Releases inside the 0.25 s window only raise the count.
+        Invoke("CheckMouseDoubleClick", mouseTimerLimit);
+        
+    }
+
+    private void CheckMouseDoubleClick()
+    {
+        // This needs two or more releases, with the last two on the same button. Three quick
+        // clicks still count as one double click.
+        if(mouseClicks > 1 && previousClickedButton == currentClickedButton)
+        {
+            if(currentClickedButton == Enums.MouseButton.LEFT_BUTTON)
+            {
+                OnLeftButtonDoubleClicked();
+            }
+            else 
+            {
+                OnRightButtonDoubleClicked();
+            }
+        }
+        else
+        {
+            if(currentClickedButton == Enums.MouseButton.LEFT_BUTTON)
+            {
+                OnLeftButtonClicked();
+            }
+            else
+            {
+                OnRightButtonClicked();
+            }
+        }
+        
+        // Reset so the next release opens a new window.
+        mouseClicksStarted = false;
+        mouseClicks = 0;
+
+        currentClickedButton = Enums.MouseButton.NONE;
+        previousClickedButton = Enums.MouseButton.NONE;
+    }
+
+    public void OnLeftButtonClicked()
+    {
+        Debug.Log("OnLeftButtonClicked");
+    }
+
+    public void OnLeftButtonDoubleClicked()
+    {
+        Debug.Log("OnLeftButtonDoubleClicked");
+    }
+    
+    public void OnLeftButtonHold()
+    {
+        Debug.Log("OnLeftButtonHold");
+    }
+
+    public void OnLeftButtonRelesed()
+    {
+        Debug.Log("OnLeftButtonClicked");
+
+    }
+
+    public void OnRightButtonClicked()
+    {
+        Debug.Log("OnRightButtonClicked");
+    }
+
+    public void OnRightButtonDoubleClicked()
+    {
+        Debug.Log("OnRightButtonDoubleClicked");
+    }
+
+    public void OnRightButtonHold()
+    {
+        Debug.Log("OnRightButtonHold");
+    }
+
+    public void OnRightButtonRelesed()
+    {
+        Debug.Log("OnRightButtonRelesed");
+    }
+}

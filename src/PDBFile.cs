@@ -1,0 +1,36 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Networking;
+using System.IO;
+
+public class PDBFile : MonoBehaviour
+{
+
+    public IEnumerator Download(string file_name)
+    {
+        // The name is inserted into the URL as given, without escaping.
+        string url = "https://files.rcsb.org/download/" + file_name + ".pdb";
+
+        UnityWebRequest uwr = new UnityWebRequest(url);
+        uwr.method = UnityWebRequest.kHttpVerbGET;
+        // Raw bytes go to a .txt file, deleted if the request aborts.
+        string resultFile = System.IO.Path.Combine(Application.persistentDataPath, file_name + ".txt");
+        var dh = new DownloadHandlerFile(resultFile);
+        dh.removeFileOnAbort = true;
+        uwr.downloadHandler = dh;
+
+        yield return uwr.SendWebRequest();
+        if (uwr.isNetworkError || uwr.isHttpError)
+        {
+            Debug.Log(uwr.error);
+        }
+        else
+        {
+            Debug.Log("Download saved to: " + resultFile);
+            // A .pdb copy is also written next to it from the handler's text.
+            System.IO.File.WriteAllText(string.Format("{0}/{1}.pdb", Application.persistentDataPath, file_name), uwr.downloadHandler.text);
+        }
+    }
+
+}

@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[ExecuteAlways]
+public class UIColorHandler : MonoBehaviour
+{
+    public List<UIColor> availableColors;
+    public List<ElementColor> elementColors;
+
+    /// <summary>
+    /// Runs when values change in the editor, so colours update without entering play mode.
+    /// </summary>
+    private void OnValidate()
+    {
+        if (availableColors.Count == 0 || elementColors.Count == 0) return;
+
+        foreach (ElementColor entry in elementColors)
+        {
+            if (entry.elements.Count != 0)
+            {
+                entry.InitializeUpdater();
+                entry.UpdateElements(GetColor(entry.colorName));
+            }
+        }
+    }
+
+    private Color GetColor(SystemColors colorName)
+    {
+        // If no colour matches, Find returns null and reading .color throws.
+        return availableColors.Find(x => x.colorName == colorName).color;
+    }
+}
