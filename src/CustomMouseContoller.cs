@@ -14,13 +14,19 @@ public class CustomMouseContoller : MonoBehaviour
     private Enums.MouseButton currentClickedButton = Enums.MouseButton.NONE;
 
     private float dragTimeLimit = 1;
+    private float pressTime;
     /// <summary>
-    /// This starts true, so the first release after startup only clears it.
+    /// Set once a press has been held past dragTimeLimit; the release that follows only clears it.
     /// </summary>
-    private bool isDragStarted = true;
+    private bool isDragStarted = false;
 
     public void Update()
     {
+        if (Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1))
+        {
+            pressTime = Time.time;
+        }
+
         if (Input.GetMouseButton(0))
         {
             OnButtonHold(Enums.MouseButton.LEFT_BUTTON);
@@ -32,8 +38,8 @@ public class CustomMouseContoller : MonoBehaviour
         }
 
         if (Input.GetMouseButtonUp(0)) {
-            // A release that finds isDragStarted set only clears it and returns, so that press
-            // adds no click.
+            // A release after a hold only clears isDragStarted and returns, so that press adds no
+            // click; a shorter press counts as a click.
             if (isDragStarted)
             {
                 isDragStarted = false;
@@ -57,13 +63,13 @@ public class CustomMouseContoller : MonoBehaviour
 
 
     /// <summary>
-    /// Fires the hold callback once, on the first frame a button reads down. isDragStarted then
-    /// blocks repeats until a release clears it.
+    /// Fires the hold callback once, when a button has been down longer than dragTimeLimit.
+    /// isDragStarted then blocks repeats until a release clears it.
     /// </summary>
     private void OnButtonHold(Enums.MouseButton button)
     {
         
-        if (isDragStarted)
+        if (isDragStarted || Time.time - pressTime < dragTimeLimit)
         {
                return;
         }

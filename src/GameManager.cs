@@ -5,7 +5,6 @@ using GraphPackage.ShortestPathAlgorithms;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 using System.IO;
-using UnityEngine.Windows.Speech;
 using System;
 
 // This class has been made as singleton, so it cannot be initialized more than once. It is the main manager of the program.
@@ -116,6 +115,8 @@ public class GameManager : MonoBehaviour
         graphController.ApplyLayout();
 
         isNetworkLoaded = true;
+        if (version == Enums.ProgramVersion.VR)
+            FindObjectOfType<VR_UIController>().LoadPreteinViewOptions(graphController.GetGraph3D().GetVertexNames());
         // Menu buttons that need a network are enabled only after everything has been built.
         FindObjectOfType<MenuController>().SetButtonsActive(true);
     }

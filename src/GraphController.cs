@@ -116,8 +116,8 @@ public class GraphController : MonoBehaviour
         // ProteinInteractionNetwork object, which has to exist.
         CreateDisplayAreaFrame();
         applyLayout = true;
-        // The layout may finish later; it reports back through NotifyLayoutApplicationFinished.
         layout.Apply(settings.iteration);
+        NotifyLayoutApplicationFinished();
     }
 
     public void Update()
@@ -125,7 +125,7 @@ public class GraphController : MonoBehaviour
     }
 
     /// <summary>
-    /// This method is called by Layout classes when the layout algorithm apply method has been finished.
+    /// This method is called by ApplyLayout when the layout algorithm apply method has been finished.
     /// </summary>
     public void NotifyLayoutApplicationFinished()
     {

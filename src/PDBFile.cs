@@ -6,11 +6,12 @@ using System.IO;
 
 public class PDBFile : MonoBehaviour
 {
+    public string downloadUrl = "https://files.rcsb.org/download/";
 
     public IEnumerator Download(string file_name)
     {
         // The name is inserted into the URL as given, without escaping.
-        string url = "https://files.rcsb.org/download/" + file_name + ".pdb";
+        string url = downloadUrl + file_name + ".pdb";
 
         UnityWebRequest uwr = new UnityWebRequest(url);
         uwr.method = UnityWebRequest.kHttpVerbGET;

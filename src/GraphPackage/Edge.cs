@@ -17,7 +17,7 @@ namespace GraphPackage
         {
             startVertex = start;
             endVertex = end;
-            weight = 1;
+            weight = distance;
             // Joins the two vertex names with an underscore, e.g. A and B give "A_B".
             name = start.name + "_" + end.name;
         }

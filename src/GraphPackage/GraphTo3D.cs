@@ -93,7 +93,7 @@ namespace GraphPackage
         private void AdjustNodesColor()
         {
             // Degrees are mapped over 0..30; the palette decides what happens to values above 30.
-            ColorPalette palette = new ColorPalette(ColorListGenerator.GetPredefinedGradientColorList(Settings.Instance.predefinedColors), minValue:0, maxValue:30);
+            ColorPalette palette = new ColorPalette(ColorListGenerator.GetPredefinedGradientColorList(Settings.Instance.predefinedColors), minLimit:0, maxLimit:30);
             foreach (var vertexObject in vertexObjects)
             {
                 float nodeDegree = vertexObject.VertexModel.NodeDegree;
@@ -232,7 +232,7 @@ namespace GraphPackage
 
         internal void ResetColorPalette()
         {
-            ColorPalette palette = new ColorPalette(ColorListGenerator.GetPredefinedGradientColorList(Settings.Instance.predefinedColors), minValue: 0, maxValue: 30);
+            ColorPalette palette = new ColorPalette(ColorListGenerator.GetPredefinedGradientColorList(Settings.Instance.predefinedColors), minLimit: 0, maxLimit: 30);
             var colorDictionary = palette.GetPaletteAsDictionary();
             GameManager.Instance.GetUIController().ShowColorPalette(colorDictionary);
         }

@@ -46,7 +46,7 @@ namespace GraphPackage.SubnetworkAlgorithms
                     {
                         // Every expanded edge is given weight 1, whatever its weight in the
                         // original graph.
-                        newGraph.AddEdge(prev, v, 1);
+                        newGraph.edges.Add(new Edge(prev, v, 1));
                     }
                     prev = v;
                 }
@@ -86,7 +86,7 @@ namespace GraphPackage.SubnetworkAlgorithms
                         if (distance != int.MaxValue)
                         {
 
-                            shortestPathGraph.AddEdge(steinerPoints[i], steinerPoints[j], distance);
+                            shortestPathGraph.edges.Add(new Edge(steinerPoints[i], steinerPoints[j], distance));
                         }
                     }
                 }

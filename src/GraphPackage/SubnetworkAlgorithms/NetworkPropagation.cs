@@ -47,7 +47,7 @@ namespace GraphPackage.SubnetworkAlgorithms
 
         public Dictionary<Vertex, float> GetRankedNodes()
         {
-            float[,] normalMatrix = original.GetNormalizedAdjacencyMatrix();
+            float[,] normalMatrix = (float[,])original.GetNormalizedAdjacencyMatrix().Clone();
             for (int i = 0; i < normalMatrix.GetLength(0); i++)
             {
                 for (int j = 0; j < normalMatrix.GetLength(1); j++)

@@ -1,0 +1,9 @@
+namespace Enums
+{
+    public enum ElementType
+    {
+        NormalButton,
+        PressedButton,
+        Image
+    }
+}

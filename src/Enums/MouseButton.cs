@@ -1,0 +1,9 @@
+namespace Enums
+{
+    public enum MouseButton
+    {
+        NONE,
+        LEFT_BUTTON,
+        RIGHT_BUTTON
+    }
+}

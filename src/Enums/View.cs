@@ -1,0 +1,8 @@
+namespace Enums
+{
+    public enum View
+    {
+        NETWORK_VIEW,
+        PROTEIN_VIEW
+    }
+}

@@ -1,0 +1,8 @@
+namespace GraphPackage.Layouts
+{
+    public interface ILayout
+    {
+        void Apply(int iteration);
+        void UpdateGraph();
+    }
+}

@@ -1,0 +1,7 @@
+namespace GraphPackage.ShortestPathAlgorithms
+{
+    public interface IShortestPathAlgorithm
+    {
+        ShortestPath FindShortestPath(Vertex start, Vertex end);
+    }
+}

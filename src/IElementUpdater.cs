@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IElementUpdater
+{
+    void UpdateElement(GameObject gameObject, Color color);
+}

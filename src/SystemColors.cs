@@ -1,0 +1,10 @@
+/// <summary>
+/// Names of the UI theme's colours.
+/// </summary>
+public enum SystemColors
+{
+    Primary,
+    Secondary,
+    Background,
+    Text
+}
