@@ -9,6 +9,7 @@ using GracesGames.SimpleFileBrowser.Scripts;
 using Talteto;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace Host
@@ -43,6 +44,7 @@ namespace Host
             }
             Engine.LoadScene(0);
             Engine.Frame();
+            output.WriteLine("Scene " + SceneManager.GetActiveScene().name);
         }
 
         private FileDialogManager OpenFileBrowser => UnityEngine.Object.FindObjectOfType<FileDialogManager>() is FileDialogManager f && f.IsOpen ? f : null;
@@ -81,6 +83,7 @@ namespace Host
             if (Engine.SceneLoads != loads)
             {
                 Engine.Frame();
+                output.WriteLine("Scene " + SceneManager.GetActiveScene().name);
             }
             if (OpenFileBrowser != null)
             {
