@@ -76,7 +76,7 @@ namespace Tests
         {
             string file = Play.TempFile("A,B\nB,C\nA,C\nD,E\nE,F\nD,F\nC,D");
             Play forces = new Play();
-            string log = forces.Do("click PC", "click Menu", "click Browse", "click Load", "click Browse", file, "click Create");
+            string log = forces.Do("click PC", "click Menu", "click Load", "click Browse", file, "click Create");
             Assert.Matches(@"\d\d:\d\d:\d\d\.\d+", log);
             foreach (string node in new[] { "A", "B", "C", "D", "E", "F" })
             {
