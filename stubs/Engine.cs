@@ -214,17 +214,21 @@ namespace UnityEngine
                 }
             }
 
-            guiDrawn.Clear();
-            foreach (MonoBehaviour b in LiveBehaviours())
+            // A pressed button is handled in an event pass of its own, then the repaint pass draws.
+            for (int pass = pendingGuiPress == null ? 1 : 0; pass < 2; pass++)
             {
-                if (b.live && Method(b.GetType(), "OnGUI") != null)
+                guiDrawn.Clear();
+                foreach (MonoBehaviour b in LiveBehaviours())
                 {
-                    guiOwner = b;
-                    Call(b, "OnGUI");
+                    if (b.live && Method(b.GetType(), "OnGUI") != null)
+                    {
+                        guiOwner = b;
+                        Call(b, "OnGUI");
+                    }
                 }
+                guiOwner = null;
+                pendingGuiPress = null;
             }
-            guiOwner = null;
-            pendingGuiPress = null;
 
             foreach (Object o in pendingDestroy.ToList())
             {
