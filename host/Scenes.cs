@@ -126,7 +126,7 @@ namespace Host
             gameManager.firstPersonCamera = proteinCamera;
             gameManager.GetComponent<ExportManager>().fileName = "network";
 
-            GameObject graph = Obj("GraphController", null, typeof(GraphController), typeof(GraphTo3D));
+            GameObject graph = Obj("GraphController", null, typeof(GraphController), typeof(GraphTo3D), typeof(ShortestPathController));
             graph.GetComponent<GraphController>().GradientColor = Color.red;
             graph.GetComponent<GraphTo3D>().nodePrefab = NodePrefab();
 

@@ -31,8 +31,9 @@ namespace Tests
             Assert.Equal(Play.Vector(camera, "rotation"), Play.Vector(play.Show("EGFR/Label"), "rotation"));
 
             Vector3 before = Play.Vector(play.Show("Main Camera"), "position");
-            play.Do("click Menu", "click Visual Settings", "key UpArrow 0.5", "scroll 0.1");
+            play.Do("click Menu", "click Visual Settings", "key UpArrow 0.5", "scroll 0.1", "click EGFR", "wait 0.5");
             Assert.Equal(before, Play.Vector(play.Show("Main Camera"), "position"));
+            Assert.Contains("active=False", play.Show("InfoPanel"));
 
             play.Do("toggle First Person Viewer on", "click Close", "move 30 0", "key W 0.5");
             string viewer = play.Show("FirstPersonViewer");
