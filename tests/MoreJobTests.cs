@@ -69,7 +69,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PdbDownloadSavesTheEntryOrLogsTheHttpError()
+        public async Task PdbDownloadSavesTheEntryOrLogsTheHttpError()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -104,7 +104,7 @@ namespace Tests
             GameManager.Instance.DownloadPDBFile("NONE");
             Assert.Contains("HTTP/1.1 404 Not Found", play.Do("wait 0.1"));
             Assert.False(System.IO.File.Exists(Path.Combine(Application.persistentDataPath, "NONE.pdb")));
-            Assert.True(serving.Wait(5000));
+            await serving.WaitAsync(TimeSpan.FromSeconds(5));
         }
 
         [Fact]
