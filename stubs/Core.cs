@@ -41,7 +41,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !previousKeys.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && previousKeys.Contains(key);
         public static bool GetMouseButton(int button) => buttons[button];
         public static bool GetMouseButtonDown(int button) => buttons[button] && !previousButtons[button];
         public static bool GetMouseButtonUp(int button) => !buttons[button] && previousButtons[button];
@@ -116,7 +115,6 @@ namespace UnityEngine
     {
         public static float deltaTime => 1f / 60f;
         public static float time => Engine.frameCount / 60f;
-        public static int frameCount => Engine.frameCount;
     }
 
     public enum LogType

@@ -575,10 +575,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject original, Transform parent, Dictionary<object, object> map)
         {
-            bool wasBuilding = building;
-            building = true;
             GameObject copy = new GameObject(original.name, original.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
-            building = wasBuilding;
             copy.tag = original.tag;
             copy.activeSelfField = original.activeSelfField;
             map[original] = copy;
@@ -618,7 +615,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    f.SetValue(dst, CopyValue(f.GetValue(src), map, dst));
+                    f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
             }
             if (src is Behaviour sb && dst is Behaviour db)
@@ -627,7 +624,7 @@ namespace UnityEngine
             }
         }
 
-        static object CopyValue(object value, Dictionary<object, object> map, Component owner)
+        static object CopyValue(object value, Dictionary<object, object> map)
         {
             switch (value)
             {
@@ -643,14 +640,14 @@ namespace UnityEngine
                     Array arr = (Array)a.Clone();
                     for (int i = 0; i < arr.Length; i++)
                     {
-                        arr.SetValue(CopyValue(arr.GetValue(i), map, owner), i);
+                        arr.SetValue(CopyValue(arr.GetValue(i), map), i);
                     }
                     return arr;
                 case IList list when value.GetType().IsGenericType:
                     IList copy = (IList)Activator.CreateInstance(value.GetType());
                     foreach (object item in list)
                     {
-                        copy.Add(CopyValue(item, map, owner));
+                        copy.Add(CopyValue(item, map));
                     }
                     return copy;
                 default:
@@ -667,6 +664,5 @@ namespace UnityEngine
     public class AsyncOperation
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
     }
 }

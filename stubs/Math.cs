@@ -46,9 +46,7 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0f, 0f, 0f);
         public static Vector3 one => new Vector3(1f, 1f, 1f);
         public static Vector3 up => new Vector3(0f, 1f, 0f);
-        public static Vector3 down => new Vector3(0f, -1f, 0f);
         public static Vector3 right => new Vector3(1f, 0f, 0f);
-        public static Vector3 left => new Vector3(-1f, 0f, 0f);
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
         public static Vector3 back => new Vector3(0f, 0f, -1f);
 
@@ -302,11 +300,6 @@ namespace UnityEngine
         public static float Range(float min, float max)
         {
             return min + (float)generator.NextDouble() * (max - min);
-        }
-
-        public static int Range(int min, int max)
-        {
-            return max <= min ? min : generator.Next(min, max);
         }
     }
 

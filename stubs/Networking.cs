@@ -38,7 +38,7 @@ namespace UnityEngine.Networking
         public UnityWebRequest webRequest { get; internal set; }
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         public const string kHttpVerbGET = "GET";
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
@@ -79,10 +79,6 @@ namespace UnityEngine.Networking
                 error = "Cannot connect to destination host";
             }
             return new UnityWebRequestAsyncOperation { webRequest = this, isDone = true };
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

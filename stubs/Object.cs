@@ -78,12 +78,6 @@ namespace UnityEngine
             }
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            GameObject source = original is GameObject g ? g : ((Component)(Object)original).gameObject;
-            return Instantiate(original, source.transform.position, source.transform.rotation);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             GameObject source = original is GameObject g ? g : ((Component)(Object)original).gameObject;
@@ -346,8 +340,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

@@ -48,9 +48,7 @@ namespace UnityEngine
         public void SetColor(string propertyName, Color value) => colors[propertyName] = value;
         public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out Color c) ? c : new Color(0f, 0f, 0f, 0f);
         public void SetFloat(string propertyName, float value) => floats[propertyName] = value;
-        public float GetFloat(string propertyName) => floats.TryGetValue(propertyName, out float f) ? f : 0f;
         public void EnableKeyword(string keyword) => keywords.Add(keyword);
-        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
 
         /// <summary>The colour properties set on this material, for the host to print.</summary>
         public IReadOnlyDictionary<string, Color> colorProperties => colors;
@@ -112,7 +110,6 @@ namespace UnityEngine
         public Color startColor = Color.white;
         public Color endColor = Color.white;
 
-        public int positionCount => positions.Length;
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
         public Vector3 GetPosition(int index) => positions[index];
     }

@@ -40,8 +40,6 @@ namespace UnityEngine.UI
     /// <summary>Turning a toggle of the group on turns the group's other toggles off.</summary>
     public class ToggleGroup : MonoBehaviour
     {
-        public bool allowSwitchOff;
-
         internal void NotifyToggleOn(Toggle toggle)
         {
             foreach (Toggle other in Engine.SceneObjects.SelectMany(o => o.GetComponents<Toggle>()).ToList())
