@@ -304,7 +304,7 @@ namespace Host
         private GameObject Find(string target, string kind, Func<GameObject, bool> carries)
         {
             List<GameObject> active = Engine.SceneObjects.Where(o => o.activeInHierarchy && carries(o)).ToList();
-            GameObject found = active.FirstOrDefault(o => Matches(o, target))
+            GameObject found = active.FirstOrDefault(o => o.MatchesPath(target))
                 ?? active.FirstOrDefault(o => o.GetComponentInChildren<TMP_Text>() is TMP_Text label && label.text == target);
             if (found == null)
             {
@@ -317,29 +317,14 @@ namespace Host
         private GameObject FindAny(string target)
         {
             List<GameObject> all = Engine.SceneObjects.ToList();
-            GameObject found = all.FirstOrDefault(o => o.activeInHierarchy && Matches(o, target))
-                ?? all.FirstOrDefault(o => Matches(o, target))
+            GameObject found = all.FirstOrDefault(o => o.activeInHierarchy && o.MatchesPath(target))
+                ?? all.FirstOrDefault(o => o.MatchesPath(target))
                 ?? all.FirstOrDefault(o => o.activeInHierarchy && o.GetComponentInChildren<TMP_Text>() is TMP_Text label && label.text == target);
             if (found == null)
             {
                 output.WriteLine("No object '" + target + "'.");
             }
             return found;
-        }
-
-        private static bool Matches(GameObject go, string target)
-        {
-            string[] names = target.Split('/', StringSplitOptions.RemoveEmptyEntries);
-            Transform t = go.transform;
-            for (int i = names.Length - 1; i >= 0; i--)
-            {
-                if (t == null || t.name != names[i])
-                {
-                    return false;
-                }
-                t = t.parent;
-            }
-            return names.Length > 0;
         }
 
         // Printing

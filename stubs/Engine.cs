@@ -78,6 +78,9 @@ namespace UnityEngine
             Application.ClearHandlers();
         }
 
+        /// <summary>Active scene objects (not prefabs, not destroyed), in creation order.</summary>
+        internal static IEnumerable<GameObject> ActiveObjects => objects.Where(o => !o.isAsset && !o.destroyed && o.activeInHierarchy);
+
         /// <summary>Scene objects (not prefabs), in creation order.</summary>
         public static IEnumerable<GameObject> SceneObjects => objects.Where(o => !o.isAsset && !o.destroyed).ToList();
 
@@ -274,25 +277,13 @@ namespace UnityEngine
 
         static List<MonoBehaviour> LiveBehaviours()
         {
-            List<MonoBehaviour> result = new List<MonoBehaviour>();
-            foreach (GameObject go in objects)
-            {
-                if (!go.isAsset && !go.destroyed && go.activeInHierarchy)
-                {
-                    result.AddRange(go.components.OfType<MonoBehaviour>());
-                }
-            }
-            return result;
+            return ActiveObjects.SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
         }
 
         internal static T FindFirst<T>(Func<T, bool> match) where T : Component
         {
-            foreach (GameObject go in objects)
+            foreach (GameObject go in ActiveObjects)
             {
-                if (go.isAsset || go.destroyed || !go.activeInHierarchy)
-                {
-                    continue;
-                }
                 foreach (Component c in go.components)
                 {
                     if (c is T t && match(t))

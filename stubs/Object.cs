@@ -93,12 +93,8 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (GameObject go in Engine.objects)
+            foreach (GameObject go in Engine.ActiveObjects)
             {
-                if (go.isAsset || go.destroyed || !go.activeInHierarchy)
-                {
-                    continue;
-                }
                 if (go is T self)
                 {
                     return self;
@@ -222,32 +218,23 @@ namespace UnityEngine
         /// <summary>An active scene object by name, or by a path of names separated by '/'.</summary>
         public static GameObject Find(string name)
         {
-            string[] parts = name.Split('/');
-            bool rooted = name.StartsWith("/");
-            List<string> names = parts.Where(p => p.Length > 0).ToList();
-            foreach (GameObject go in Engine.objects)
+            return Engine.ActiveObjects.FirstOrDefault(go => go.MatchesPath(name));
+        }
+
+        /// <summary>Whether this object has that name, or ends that path of names ('/' first: from a root).</summary>
+        public bool MatchesPath(string path)
+        {
+            List<string> names = path.Split('/').Where(p => p.Length > 0).ToList();
+            Transform t = transform;
+            for (int i = names.Count - 1; i >= 0; i--)
             {
-                if (go.isAsset || go.destroyed || !go.activeInHierarchy)
+                if (t is null || t.gameObject.name != names[i])
                 {
-                    continue;
+                    return false;
                 }
-                Transform t = go.transform;
-                bool match = true;
-                for (int i = names.Count - 1; i >= 0; i--)
-                {
-                    if (t is null || t.gameObject.name != names[i])
-                    {
-                        match = false;
-                        break;
-                    }
-                    t = t.parent;
-                }
-                if (match && (!rooted || t is null))
-                {
-                    return go;
-                }
+                t = t.parent;
             }
-            return null;
+            return names.Count > 0 && (!path.StartsWith("/") || t is null);
         }
 
         public static GameObject CreatePrimitive(PrimitiveType type)

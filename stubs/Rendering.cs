@@ -181,12 +181,8 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             float best = float.MaxValue;
-            foreach (GameObject go in Engine.objects)
+            foreach (GameObject go in Engine.ActiveObjects)
             {
-                if (go.isAsset || go.destroyed || !go.activeInHierarchy)
-                {
-                    continue;
-                }
                 Collider collider = go.GetComponent<Collider>();
                 if (collider == null || !collider.enabled)
                 {
