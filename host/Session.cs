@@ -168,7 +168,11 @@ namespace Host
                     }
                     break;
                 case "tree":
-                    if (FindAny(rest) is GameObject top)
+                    if (rest.Length == 0)
+                    {
+                        Engine.SceneObjects.Where(o => o.transform.parent == null).ToList().ForEach(Tree);
+                    }
+                    else if (FindAny(rest) is GameObject top)
                     {
                         Tree(top);
                     }

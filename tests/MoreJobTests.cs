@@ -44,7 +44,7 @@ namespace Tests
         [Fact]
         public void ExportWritesTheShownNetworkAndImportShowsItAgain()
         {
-            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
+            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Desktop"));
             Play play = Loaded();
             play.Do("click Menu", "click Find Subnetwork", "toggle SOS1 on", "toggle CBL on", "click Find", "key E");
             string json = System.IO.File.ReadAllText(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), "network.json"));
@@ -57,15 +57,14 @@ namespace Tests
 
             string path = Play.TempFile(json, ".json");
             Play imported = new Play("--import", path);
-            string spheres = string.Concat(Engine.SceneObjects.Where(o => o.name == "Sphere").Select(Session.Describe));
+            string scene = imported.Do("tree");
             foreach (ExportImport.ModelSphereObject s in model.modelSphereObjects)
             {
-                Assert.Contains("position=" + s.position + " rotation=(0.00, 0.00, 0.00) scale=" + s.sphereSize, spheres);
+                Assert.Contains("Sphere active=True position=" + s.position + " rotation=(0.00, 0.00, 0.00) scale=" + s.sphereSize, scene);
             }
-            Assert.Contains("_EmissionColor=RGBA(2.000, 0.000, 0.000, 2.000)", spheres);
-            string lines = string.Concat(Engine.SceneObjects.Where(o => o.name == "Line").Select(Session.Describe));
-            Assert.Equal(3, lines.Split("LineRenderer from=").Length - 1);
-            Assert.Contains("width=" + model.modelLineObjects[0].thickness, lines);
+            Assert.Contains("_EmissionColor=RGBA(2.000, 0.000, 0.000, 2.000)", scene);
+            Assert.Equal(3, scene.Split("\nLine active=True").Length - 1);
+            Assert.Contains("width=" + model.modelLineObjects[0].thickness, scene);
         }
 
         [Fact]
