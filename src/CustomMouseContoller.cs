@@ -38,14 +38,17 @@ public class CustomMouseContoller : MonoBehaviour
         }
 
         if (Input.GetMouseButtonUp(0)) {
-            // A release after a hold only clears isDragStarted and returns, so that press adds no
-            // click; a shorter press counts as a click.
+            // A release after a hold adds no click, and clears isDragStarted unless the right
+            // button is released in this frame too, to be handled below; a shorter press counts as
+            // a click.
             if (isDragStarted)
             {
-                isDragStarted = false;
-                return;
+                isDragStarted = Input.GetMouseButtonUp(1);
             }
-            OnButtonReleased(Enums.MouseButton.LEFT_BUTTON);
+            else
+            {
+                OnButtonReleased(Enums.MouseButton.LEFT_BUTTON);
+            }
             
         }
 

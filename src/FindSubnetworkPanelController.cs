@@ -64,7 +64,8 @@ public class FindSubnetworkPanelController : BasePanelController
     {
         // ';' is given to File as a separator, but each line is then split again on ','.
         File file = new File(path, true, new char[] { ';' });
-        file.Load();
+        if (!file.Load())
+            return;
 
         foreach (string line in file.GetLines())
         {

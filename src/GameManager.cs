@@ -208,8 +208,9 @@ public class GameManager : MonoBehaviour
 
     private void ReadInfoFile()
     {
-        // This file keeps information about the proteins.
-        string filePath = "Assets/DataFiles/uniprot.txt";
+        // This file keeps information about the proteins. dataPath is the Assets folder in the
+        // editor and the player's data folder in a build.
+        string filePath = Application.dataPath + "/DataFiles/uniprot.txt";
 
         // A missing info file is only logged; loading goes on without infoDataframe.
         if (!System.IO.File.Exists(filePath))

@@ -208,8 +208,9 @@ public class GraphController : MonoBehaviour
 
         foreach (string nodeName in seedNodeNames)
         {
-            // Unknown names add null, which the algorithms below receive as is.
-            seedVertices.Add(Graph.GetVertex(nodeName));
+            // Unknown names are left out.
+            if (Graph.HasVertex(nodeName))
+                seedVertices.Add(Graph.GetVertex(nodeName));
         }
 
         if (alg == "All-Pairs SP")
@@ -336,8 +337,9 @@ public class GraphController : MonoBehaviour
             UnityEngine.Debug.Log(node);
             Vertex v = Graph.GetVertex(node);
             UnityEngine.Debug.Log(v == null);
-            // Throws if a name is not in the graph.
-            v.vertexObject.Mark();
+            // A name that is not in the graph is passed over.
+            if (v != null)
+                v.vertexObject.Mark();
         }
     }
 
@@ -498,8 +500,8 @@ public class GraphController : MonoBehaviour
             averageVector /= entry.Value.Count;
             foreach (Vertex vertex in entry.Value)
             {
-                // The sphere is scaled by the largest distance from the centroid; as the unit
-                // sphere has diameter 1, that value acts as a diameter.
+                // The largest distance from the centroid is the radius; the unit sphere has
+                // diameter 1, so the scale is twice that.
                 if (Vector3.Distance(vertex.vertexObject.transform.position, averageVector) > distanceFromAV)
                 {
                     distanceFromAV = Vector3.Distance(vertex.vertexObject.transform.position, averageVector);
@@ -507,11 +509,17 @@ public class GraphController : MonoBehaviour
             }
             GameObject sphere = GameObject.CreatePrimitive(PrimitiveType.Sphere);
             sphere.transform.position = averageVector;
-            sphere.transform.localScale = new Vector3(distanceFromAV, distanceFromAV, distanceFromAV);
+            sphere.transform.localScale = new Vector3(distanceFromAV, distanceFromAV, distanceFromAV) * 2;
             sphere.GetComponent<Renderer>().material.color = new Color(1f, 1f, 1f, 0.5f);
-            // Mode 3 selects the standard shader's transparent rendering mode so the alpha of 0.5
-            // takes effect.
+            // Mode 3 is the standard shader's transparent rendering mode. The mode only names it: the
+            // blending (One, OneMinusSrcAlpha), depth writes, keyword and render queue are what make
+            // the alpha of 0.5 take effect.
             sphere.GetComponent<Renderer>().material.SetFloat("_Mode", 3);
+            sphere.GetComponent<Renderer>().material.SetFloat("_SrcBlend", 1);
+            sphere.GetComponent<Renderer>().material.SetFloat("_DstBlend", 10);
+            sphere.GetComponent<Renderer>().material.SetFloat("_ZWrite", 0);
+            sphere.GetComponent<Renderer>().material.EnableKeyword("_ALPHAPREMULTIPLY_ON");
+            sphere.GetComponent<Renderer>().material.renderQueue = 3000;
         }
     }
 

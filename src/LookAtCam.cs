@@ -5,12 +5,12 @@ public class LookAtCam : MonoBehaviour
     private Transform cam;
     void Update()
     {
-        // Camera.current can be null outside rendering; the label then keeps its last rotation.
-        if (Camera.current == null)
+        // Without a main camera the label keeps its last rotation.
+        if (Camera.main == null)
         {
             return;
         }
-        cam = Camera.current.transform;
+        cam = Camera.main.transform;
         // Copying the camera rotation keeps the label facing parallel to the view plane.
         transform.rotation = cam.rotation;
     }

@@ -25,13 +25,16 @@ public class PDBFile : MonoBehaviour
         if (uwr.isNetworkError || uwr.isHttpError)
         {
             Debug.Log(uwr.error);
+            // An error page is not an entry, so it is not kept.
+            System.IO.File.Delete(resultFile);
         }
         else
         {
             Debug.Log("Download saved to: " + resultFile);
-            // A .pdb copy is also written next to it from the handler's text.
-            System.IO.File.WriteAllText(string.Format("{0}/{1}.pdb", Application.persistentDataPath, file_name), uwr.downloadHandler.text);
+            // A .pdb copy of the saved file is also written next to it.
+            System.IO.File.Copy(resultFile, string.Format("{0}/{1}.pdb", Application.persistentDataPath, file_name), true);
         }
+        uwr.Dispose();
     }
 
 }

@@ -16,7 +16,8 @@ public class UIColorHandler : MonoBehaviour
 
         foreach (ElementColor entry in elementColors)
         {
-            if (entry.elements.Count != 0)
+            // An entry whose colour is not in availableColors is skipped.
+            if (entry.elements.Count != 0 && availableColors.Exists(x => x.colorName == entry.colorName))
             {
                 entry.InitializeUpdater();
                 entry.UpdateElements(GetColor(entry.colorName));
@@ -26,7 +27,6 @@ public class UIColorHandler : MonoBehaviour
 
     private Color GetColor(SystemColors colorName)
     {
-        // If no colour matches, Find returns null and reading .color throws.
         return availableColors.Find(x => x.colorName == colorName).color;
     }
 }

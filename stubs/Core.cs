@@ -134,6 +134,9 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
+        /// <summary>As in the editor: the project's Assets folder, under the current directory.</summary>
+        public static string dataPath => Path.GetFullPath("Assets");
+
         public static string persistentDataPath
         {
             get

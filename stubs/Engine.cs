@@ -72,7 +72,6 @@ namespace UnityEngine
             PointedObject = null;
             frameCount = 0;
             SceneLoads = 0;
-            Camera.current = null;
             Input.Reset();
             SceneManager.ClearHandlers();
             Application.ClearHandlers();
@@ -239,7 +238,6 @@ namespace UnityEngine
             }
             pendingDestroy.Clear();
 
-            Camera.current = Camera.main ?? FindFirst<Camera>(c => c.enabled);
             Input.EndFrame();
 
             if (pendingScene >= 0)

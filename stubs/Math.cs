@@ -301,6 +301,21 @@ namespace UnityEngine
         {
             return min + (float)generator.NextDouble() * (max - min);
         }
+
+        /// <summary>A point drawn evenly from the ball of radius 1.</summary>
+        public static Vector3 insideUnitSphere
+        {
+            get
+            {
+                Vector3 point;
+                do
+                {
+                    point = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
+                }
+                while (point.sqrMagnitude > 1f);
+                return point;
+            }
+        }
     }
 
     public struct GradientColorKey

@@ -25,7 +25,8 @@ namespace UnityEngine.Networking
             this.path = path;
         }
 
-        public override string text => System.IO.File.Exists(path) ? System.IO.File.ReadAllText(path) : null;
+        /// <summary>The data goes straight to the file, so the handler holds no text.</summary>
+        public override string text => throw new NotSupportedException("A file download handler gives no access to the data.");
 
         internal override void Receive(byte[] data)
         {
@@ -79,6 +80,11 @@ namespace UnityEngine.Networking
                 error = "Cannot connect to destination host";
             }
             return new UnityWebRequestAsyncOperation { webRequest = this, isDone = true };
+        }
+
+        /// <summary>Nothing stays open once the request has finished, so there is nothing to release.</summary>
+        public void Dispose()
+        {
         }
     }
 }

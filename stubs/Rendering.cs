@@ -22,6 +22,8 @@ namespace UnityEngine
         internal Renderer owner;
 
         public Shader shader { get; set; }
+        /// <summary>-1 takes the shader's queue.</summary>
+        public int renderQueue { get; set; } = -1;
 
         public Material(Shader shader)
         {
@@ -37,6 +39,7 @@ namespace UnityEngine
             colors = new Dictionary<string, Color>(source.colors);
             floats = new Dictionary<string, float>(source.floats);
             keywords = new HashSet<string>(source.keywords);
+            renderQueue = source.renderQueue;
         }
 
         public Color color
@@ -124,7 +127,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public static Camera main => Engine.FindFirst<Camera>(c => c.enabled && c.tag == "MainCamera");
-        public static Camera current { get; internal set; }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {

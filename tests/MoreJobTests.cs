@@ -236,7 +236,9 @@ namespace Tests
             foreach (var members in communities.Values)
             {
                 Vector3 centre = members.Aggregate(Vector3.zero, (sum, v) => sum + Play.Vector(play.Show(v.name), "position")) / members.Count;
-                Assert.Contains(spheres, s => Vector3.Distance(s.transform.position, centre) < 0.01f);
+                GameObject sphere = Assert.Single(spheres, s => Vector3.Distance(s.transform.position, centre) < 0.01f);
+                Assert.All(members, v => Assert.True(Vector3.Distance(Play.Vector(play.Show(v.name), "position"), centre) <= sphere.transform.localScale.x / 2 + 0.01f));
+                Assert.Equal(3000, sphere.GetComponent<Renderer>().material.renderQueue);
             }
 
             Play pair = Play.Loaded(Play.TempFile("A,B"));

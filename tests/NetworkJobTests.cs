@@ -47,6 +47,10 @@ namespace Tests
         [Fact]
         public void DraggingMovesTheNodeWithTheLayoutOrOnlyItsEdges()
         {
+            Play circles = Play.Loaded(Play.TempFile("A,B\nB,C\nA,C\nD,E\nE,F\nD,F\nC,D"), "click Layout", "toggle Circle per Community on");
+            circles.Do("drag A 30 10", "drag B 5 5");
+            Assert.Equal(2, circles.Do("tree").Split("\nSphere active=True").Length - 1);
+
             Play play = Loaded();
             Vector3 src = Play.Vector(play.Show("SRC"), "position");
             Vector3 egfr = Play.Vector(play.Show("EGFR"), "position");

@@ -56,6 +56,7 @@ namespace Tests
             Assert.Equal(0.5f, path.GetVertex("A").ClosenessCentrality);
             Assert.Equal(5f / 6f, path.GetVertex("B").BetwennessCentrality, 4);
             Assert.Equal(0.5f, path.GetVertex("A").BetwennessCentrality, 4);
+            Assert.Equal(0f, FromLines("A,B\nC,D").GetVertex("A").ClosenessCentrality);
         }
 
         [Fact]
@@ -84,6 +85,8 @@ namespace Tests
             Assert.Equal(new[,] { { 0, 1, int.MaxValue }, { 1, 0, 1 }, { int.MaxValue, 1, 0 } }, distance);
             Assert.Equal(new[,] { { 1, 1, 0 }, { 1, 1, 1 }, { 0, 1, 1 } }, graph.GetAdjacencyMatrix());
             Assert.Equal(new[,] { { 1f, 0.5f, 0f }, { 1f, 0.5f, 1f }, { 0f, 0.5f, 1f } }, graph.GetNormalizedAdjacencyMatrix());
+            graph.AddEdge(graph.GetVertex("A"), graph.GetVertex("C"), 1);
+            Assert.Equal(1, graph.GetDistanceMatrix()[0, 2]);
         }
 
         [Fact]
@@ -123,9 +126,10 @@ namespace Tests
         public void LouvainSplitsTwoTrianglesJoinedByOneEdge()
         {
             Graph graph = FromLines("A,B\nB,C\nA,C\nD,E\nE,F\nD,F\nC,D");
+            graph.AddVertex(new Vertex("Z", graph));
             List<string> communities = new LouvainCommunityAlgorithm(graph).FindCommunities().Values
                 .Select(members => string.Join(",", members.Select(v => v.name).OrderBy(n => n))).OrderBy(x => x).ToList();
-            Assert.Equal(new[] { "A,B,C", "D,E,F" }, communities);
+            Assert.Equal(new[] { "A,B,C", "D,E,F", "Z" }, communities);
         }
 
         [Fact]
@@ -134,7 +138,7 @@ namespace Tests
             ColorPalette palette = new ColorPalette(new List<Color> { Color.red, Color.green, Color.blue, Color.white, Color.black }, 0f, 10f);
             Assert.Equal(Color.red, palette.GetColorOfValue(1f));
             Assert.Equal(Color.blue, palette.GetColorOfValue(5f));
-            Assert.Equal(Color.red, palette.GetColorOfValue(10f));
+            Assert.Equal(Color.black, palette.GetColorOfValue(10f));
             Assert.Equal(new[] { 2f, 4f, 6f, 8f, 10f }, palette.GetPaletteAsDictionary().Values);
 
             List<Color> greys = ColorListGenerator.GetGradientColorList(Color.black, Color.white, 4);

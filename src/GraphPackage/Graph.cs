@@ -18,8 +18,8 @@ namespace GraphPackage
         private int[,] distanceMatrix;
         private float[,] normalizedAdjacencyMatrix;
         /// <summary>
-        /// Only ever set to false in the shown code, so each matrix is built once and then reused
-        /// even after vertices or edges are added or removed.
+        /// Set when vertices or edges are added or removed, so the matrices are built again; cleared
+        /// once GetNormalizedAdjacencyMatrix has rebuilt all four.
         /// </summary>
         private bool isGraphChanged;
         public Graph()
@@ -58,6 +58,7 @@ namespace GraphPackage
         {
             Edge edge = new Edge(vertex1, vertex2, distance);
             edges.Add(edge);
+            isGraphChanged = true;
             vertex1.UpdateNeighbors(vertex2);
             vertex1.UpdateConnectedEdges(edge);
             vertex2.UpdateNeighbors(vertex1);
@@ -77,6 +78,7 @@ namespace GraphPackage
             {
                 vertex = new Vertex(name, this);
                 vertices.Add(vertex);
+                isGraphChanged = true;
             }
             else
             {
@@ -104,6 +106,7 @@ namespace GraphPackage
         public void AddVertex(Vertex vertex)
         {
             vertices.Add(vertex);
+            isGraphChanged = true;
         }
         public Vertex GetVertex(string name)
         {
@@ -123,11 +126,13 @@ namespace GraphPackage
         {
             Vertex v = GetVertex(name);
             vertices.Remove(v);
+            isGraphChanged = true;
             return v;
         }
         public void RemoveVertex(Vertex vertex)
         {
             vertices.Remove(vertex);
+            isGraphChanged = true;
         }
 
         public Edge GetEdge(string name)
@@ -138,6 +143,7 @@ namespace GraphPackage
         {
             Edge edge = GetEdge(name);
             edges.Remove(edge);
+            isGraphChanged = true;
             return edge;
         }
         /// <summary>
@@ -156,6 +162,7 @@ namespace GraphPackage
         {
 
             edges.Remove(edge);
+            isGraphChanged = true;
         }
 
         /// <summary>
@@ -297,6 +304,8 @@ namespace GraphPackage
                 }
             }
             normalizedAdjacencyMatrix = MultiplyMatrices(adjacencyMatrix, inverseDegreeMatrix);
+            // All four matrices have now been built from the current graph.
+            isGraphChanged = false;
 
             return normalizedAdjacencyMatrix;
         }

@@ -58,8 +58,9 @@ namespace GraphPackage
                 edge.EdgeModel = e;
             }
 
-            // loadingSettings is filled only inside CreateVertexObject; an empty graph leaves it
-            // null here.
+            // An empty graph creates no vertex object, so loadingSettings may not be read yet.
+            if(loadingSettings == null)
+                loadingSettings = GameManager.Instance.GetLoadingSettings();
             if (loadingSettings.applyNodeDegreeEffectOnColor)
                 AdjustNodesColor();
             if (loadingSettings.applyNodeDegreeEffectOnSize)

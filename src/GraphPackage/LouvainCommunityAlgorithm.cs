@@ -100,7 +100,6 @@ namespace GraphPackage
                 improved = false;
                 foreach (Vertex node in graph.vertices)
                 {
-                    // Null for an isolated vertex, which makes the loop below throw.
                     List<Vertex> neighbors = node.neighbors;
                     int originalCommunity = communityAssignments[node];
                     float maxDelta = 0.0f;

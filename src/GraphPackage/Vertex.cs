@@ -15,8 +15,7 @@ namespace GraphPackage
         public VertexObject vertexObject;
         public Graph graph;
         /// <summary>
-        /// Stays null until the first edge touches the vertex, so an isolated vertex has a null
-        /// list.
+        /// Empty until the first edge touches the vertex, so an isolated vertex has empty lists.
         /// </summary>
         public List<Vertex> neighbors { get; private set; }
         public List<Edge> incidentEdges { get; private set; }
@@ -68,6 +67,8 @@ namespace GraphPackage
         {
             this.name = name;
             this.graph = graph;
+            neighbors = new List<Vertex>();
+            incidentEdges = new List<Edge>();
         }
         /// <summary>
         /// Keeps neighbors unique, while the incident edge list below keeps duplicates.

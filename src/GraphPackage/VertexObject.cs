@@ -106,6 +106,10 @@ namespace GraphPackage
         {
             if (!isInteractionEnabled) return;
 
+            // Every release ends a drag.
+            isDragging = false;
+            graphController.NotifyDraggingVertex(isDragging);
+
             // The first release starts a 0.25 s window; any release inside it only raises the
             // count, and CheckMouseDoubleClick then decides between a single and a double click.
             mouseClicks += 1;
@@ -114,10 +118,6 @@ namespace GraphPackage
 
             mouseClicksStarted = true;
             Invoke("CheckMouseDoubleClick", mouseTimerLimit);
-            // A release inside the window returns early above, so dragging is then left reported
-            // as on.
-            isDragging = false;
-            graphController.NotifyDraggingVertex(isDragging);
         }
 
         private void CheckMouseDoubleClick()
@@ -180,9 +180,6 @@ namespace GraphPackage
             }
         }
 
-        /// <summary>
-        /// incidentEdges is null for a vertex with no edges, which would throw here.
-        /// </summary>
         private void SelectIndicentEdges()
         {
             foreach (Edge edge in VertexModel.incidentEdges)

@@ -10,6 +10,7 @@ namespace GraphPackage.Layouts
     public class CustomCircularLayout : ILayout
     {
         private Graph graph;
+        private List<GameObject> clusterSpaces = new List<GameObject>();
 
         public CustomCircularLayout(Graph graph)
         {
@@ -20,6 +21,9 @@ namespace GraphPackage.Layouts
         {
             LouvainCommunityAlgorithm louvain = new LouvainCommunityAlgorithm(graph);
             Dictionary<int, List<Vertex>> communityDictionary = louvain.FindCommunities();
+            // The spheres of the previous call are replaced by the ones made below.
+            clusterSpaces.ForEach(GameObject.Destroy);
+            clusterSpaces.Clear();
             int i = 0;
             // Ring radius is 5 per vertex and disc radius 10 per member. Example: 20 vertices in 4
             // communities put centres 100 from the origin, 90° apart.
@@ -29,8 +33,7 @@ namespace GraphPackage.Layouts
                 float innerRadius = community.Value.Count * 10;
                 Vector3 center = GetCenter(i, communityDictionary.Values.Count, mainRadius, innerRadius);
 
-                // A new flattened sphere (z scale 0.1) is created for every community on each
-                // call.
+                // A flattened sphere (z scale 0.1) marks each community.
                 CreateClusterSpace(center, innerRadius);
                 // This constructor sets its own radius of 5 per member, so innerRadius only sizes
                 // the disc.
@@ -49,6 +52,7 @@ namespace GraphPackage.Layouts
             cluster.transform.position = pos;
             cluster.transform.localScale = new Vector3(radius, radius, 0.1f);
             cluster.GetComponent<Renderer>().material = Settings.Instance.clusterMaterial;
+            clusterSpaces.Add(cluster);
         }
 
         public void UpdateGraph()

@@ -46,6 +46,9 @@ namespace GraphPackage.Layouts
                         if (u != v)
                         {
                             Vector3 difference = v.transform.position - u.transform.position;
+                            // Coincident vertices are pushed apart in a random direction.
+                            if (difference == Vector3.zero)
+                                difference = Random.insideUnitSphere;
                             v.Displacement = v.Displacement + (difference / difference.magnitude) *
                                 CalculateRepulsiveForce(difference.magnitude);
                         }
@@ -55,11 +58,12 @@ namespace GraphPackage.Layouts
                 foreach (EdgeObject edge in graph3D.edgeObjects)
                 {
                     Vector3 difference = edge.StartVertex.transform.position - edge.EndVertex.transform.position;
-                    // Both endpoints move toward each other by the same amount along the edge.
-                    edge.StartVertex.Displacement = edge.StartVertex.Displacement - (difference / difference.magnitude) *
+                    // Both endpoints move toward each other by the same amount along the edge;
+                    // coincident endpoints have no direction and so no pull.
+                    edge.StartVertex.Displacement = edge.StartVertex.Displacement - difference.normalized *
                         CalculateAttractiveForce(difference.magnitude);
 
-                    edge.EndVertex.Displacement = edge.EndVertex.Displacement + (difference / difference.magnitude) *
+                    edge.EndVertex.Displacement = edge.EndVertex.Displacement + difference.normalized *
                         CalculateAttractiveForce(difference.magnitude);
 
                 }
@@ -71,8 +75,8 @@ namespace GraphPackage.Layouts
                     Vector3 position = v.transform.position + (v.Displacement / v.Displacement.magnitude) *
                         Mathf.Min(v.Displacement.magnitude, temperature);
 
-                    // A zero displacement or coincident vertices give NaN, and such a vertex stays
-                    // where it is this iteration.
+                    // A zero displacement gives NaN, and such a vertex stays where it is this
+                    // iteration.
                     if (!(float.IsNaN(position.x) || float.IsNaN(position.y) || float.IsNaN(position.z)))
                     {
                         v.transform.position = position;

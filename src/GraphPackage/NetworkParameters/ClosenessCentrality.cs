@@ -9,7 +9,7 @@ namespace GraphPackage.NetworkParameters
     {
         /// <summary>
         /// Inverse of the mean hop distance: (n - 1) / sum. Example: 4 vertices at distances 1, 1
-        /// and 2 give 3 / 4 = 0.75.
+        /// and 2 give 3 / 4 = 0.75. An unreachable vertex is infinitely far, which gives 0.
         /// </summary>
         public static float GetValue(Graph network, Vertex v)
         {
@@ -20,7 +20,8 @@ namespace GraphPackage.NetworkParameters
             {
                 if (v != u)
                 {
-                    result += algorithm.FindShortestPath(v, u).GetDistance();
+                    ShortestPath path = algorithm.FindShortestPath(v, u);
+                    result += path.hasPath ? path.GetDistance() : float.PositiveInfinity;
                 }
             }
             return (float)(vertices.Count - 1) / result;

@@ -44,9 +44,8 @@ namespace GraphPackage.SubnetworkAlgorithms
                     newGraph.AddVertex(v);
                     if (prev != null)
                     {
-                        // Every expanded edge is given weight 1, whatever its weight in the
-                        // original graph.
-                        newGraph.edges.Add(new Edge(prev, v, 1));
+                        // Each expanded edge keeps its weight in the original graph.
+                        newGraph.edges.Add(new Edge(prev, v, original.GetEdge(prev, v).weight));
                     }
                     prev = v;
                 }

@@ -114,11 +114,11 @@ namespace BionetXR.UI.ColorPalette
             // Values outside every band fall back to the first colour.
             Color color = colorList[0];
             // The first band is checked from 0, not from the palette minimum. With 0..10 and 5
-            // colours, 1 gives the first colour, 5 the third, and 10 falls back to the first.
+            // colours, 1 gives the first colour, 5 the third, and 10, the maximum, the last.
             float minLimit = 0;
             foreach (ColorRangeItem colorRangeItem in colorRange)
             {
-                if (value >= minLimit && value < colorRangeItem.minLimit)
+                if (value >= minLimit && (value < colorRangeItem.minLimit || (value == maxLimit && colorRangeItem == colorRange[colorRange.Count - 1])))
                 {
                     color = colorRangeItem.color;
                     break;
