@@ -510,16 +510,17 @@ public class GraphController : MonoBehaviour
             GameObject sphere = GameObject.CreatePrimitive(PrimitiveType.Sphere);
             sphere.transform.position = averageVector;
             sphere.transform.localScale = new Vector3(distanceFromAV, distanceFromAV, distanceFromAV) * 2;
-            sphere.GetComponent<Renderer>().material.color = new Color(1f, 1f, 1f, 0.5f);
+            Material material = sphere.GetComponent<Renderer>().material;
+            material.color = new Color(1f, 1f, 1f, 0.5f);
             // Mode 3 is the standard shader's transparent rendering mode. The mode only names it: the
             // blending (One, OneMinusSrcAlpha), depth writes, keyword and render queue are what make
             // the alpha of 0.5 take effect.
-            sphere.GetComponent<Renderer>().material.SetFloat("_Mode", 3);
-            sphere.GetComponent<Renderer>().material.SetFloat("_SrcBlend", 1);
-            sphere.GetComponent<Renderer>().material.SetFloat("_DstBlend", 10);
-            sphere.GetComponent<Renderer>().material.SetFloat("_ZWrite", 0);
-            sphere.GetComponent<Renderer>().material.EnableKeyword("_ALPHAPREMULTIPLY_ON");
-            sphere.GetComponent<Renderer>().material.renderQueue = 3000;
+            material.SetFloat("_Mode", 3);
+            material.SetFloat("_SrcBlend", 1);
+            material.SetFloat("_DstBlend", 10);
+            material.SetFloat("_ZWrite", 0);
+            material.EnableKeyword("_ALPHAPREMULTIPLY_ON");
+            material.renderQueue = 3000;
         }
     }
 

@@ -8,8 +8,6 @@ namespace UnityEngine.Networking
 {
     public class DownloadHandler
     {
-        public virtual string text => null;
-
         internal virtual void Receive(byte[] data)
         {
         }
@@ -24,9 +22,6 @@ namespace UnityEngine.Networking
         {
             this.path = path;
         }
-
-        /// <summary>The data goes straight to the file, so the handler holds no text.</summary>
-        public override string text => throw new NotSupportedException("A file download handler gives no access to the data.");
 
         internal override void Receive(byte[] data)
         {
