@@ -89,8 +89,6 @@ public class CustomMouseContoller : MonoBehaviour
             OnRightButtonHold();
         }
 
-        isDragStarted = true;
-
         // Both buttons reset to NONE so a hold is never paired with a later click.
         currentClickedButton = Enums.MouseButton.NONE;
         previousClickedButton = Enums.MouseButton.NONE;

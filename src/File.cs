@@ -15,7 +15,6 @@ public class File
     {
         this.fileName = fileName;
         this.hasColumnLine = hasColumnNameLine;
-        string extension = Path.GetExtension(fileName);
         this.delimiters = delimiters;
 
     }

@@ -14,7 +14,7 @@ public class FirstPersonController : MonoBehaviour
         // the view up.
         rotation.y += Input.GetAxis("Mouse X");
         rotation.x += -Input.GetAxis("Mouse Y");
-        transform.eulerAngles = (Vector2)rotation * rotationSpeed;
+        transform.eulerAngles = rotation * rotationSpeed;
 
         if (Input.GetKey(KeyCode.W) || Input.GetKey(KeyCode.UpArrow))
         {

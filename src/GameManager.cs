@@ -89,7 +89,7 @@ public class GameManager : MonoBehaviour
         // GetLoadingSettings.
         this.loadingSettings = loadingSettings;
         // If the program is web version, an empty file object is used.
-        File file = null;
+        File file;
         // The web build neither reads local files nor loads the info file, so infoDataframe stays
         // unset there.
         if (!SceneManager.GetActiveScene().name.Contains("WebGLVersion"))

@@ -486,12 +486,10 @@ public class GraphController : MonoBehaviour
 
     public void ShowCommunities(Dictionary<int, List<Vertex>> communities)
     {
-        Vector3 averageVector = Vector3.zero;
-        float distanceFromAV = 0;
         foreach (KeyValuePair<int, List<Vertex>> entry in communities)
         {
-            averageVector = Vector3.zero;
-            distanceFromAV = 0;
+            Vector3 averageVector = Vector3.zero;
+            float distanceFromAV = 0;
             foreach (Vertex vertex in entry.Value)
             {
                 averageVector += vertex.vertexObject.transform.position;

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class ImportManager : MonoBehaviour
@@ -35,7 +34,7 @@ public class ImportManager : MonoBehaviour
         material.color = Color.white;
         // Emission is doubled to make nodes glow; the keyword must be enabled for the emission
         // colour to show.
-        material.SetColor("_EmissionColor", (mo.color * Convert.ToSingle(2f)));
+        material.SetColor("_EmissionColor", mo.color * 2f);
         material.EnableKeyword("_EMISSION");
     }
 

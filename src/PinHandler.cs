@@ -29,7 +29,7 @@ public class PinHandler : MonoBehaviour
         panelToPin.SetActive(isPinned);
         Sprite imageToSet = null;
 
-        if (isPinned) if (isPinned == true) imageToSet = pinnedIcon;
+        if (isPinned) imageToSet = pinnedIcon;
         if (!isPinned) imageToSet = unpinnedImage;
         UpdateIcons(imageToSet);
     }

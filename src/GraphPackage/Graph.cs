@@ -34,7 +34,6 @@ namespace GraphPackage
         /// </summary>
         public void CreateFromFile(File file, int vertexLimit)
         {
-            int i = 0;
             foreach (string line in file.GetLines())
             {
                 // The check runs before each line, so loading can end with up to vertexLimit + 2
@@ -46,8 +45,6 @@ namespace GraphPackage
                 Vertex v1 = AddVertex(terms[0]);
                 Vertex v2 = AddVertex(terms[1]);
                 AddEdge(v1, v2, 1);
-
-                i++;
             }
         }
         /// <summary>
@@ -92,14 +89,12 @@ namespace GraphPackage
             // Same line format as CreateFromFile but with no vertex limit; a trailing newline
             // gives an empty last line whose Split has one term and throws on terms[1].
             var lines = DefaultNetwork.MiniNetwork.Split('\n').ToList();
-            int i = 0;
             foreach (string line in lines)
             {          
                 string[] terms = line.Split(',');
                 Vertex v1 = AddVertex(terms[0]);
                 Vertex v2 = AddVertex(terms[1]);
                 AddEdge(v1, v2, 1);
-                i++;
             }
         }
 
@@ -152,8 +147,7 @@ namespace GraphPackage
         /// </summary>
         public Edge GetEdge(Vertex v1, Vertex v2)
         {
-            Edge edge = null;
-            edge = GetEdge(v1.name + "_" + v2.name);
+            Edge edge = GetEdge(v1.name + "_" + v2.name);
             if (edge == null)
                 edge = GetEdge(v2.name + "_" + v1.name);
             return edge;
@@ -311,14 +305,13 @@ namespace GraphPackage
         }
 
         /// <summary>
-        /// Expects cols1 to equal rows2; rows2 is read but never checked, so mismatched sizes throw
-        /// or use only part of matrix2.
+        /// Expects cols1 to equal matrix2's row count; that is never checked, so mismatched sizes
+        /// throw or use only part of matrix2.
         /// </summary>
         public float[,] MultiplyMatrices(int[,] matrix1, float[,] matrix2)
         {
             int rows1 = matrix1.GetLength(0);
             int cols1 = matrix1.GetLength(1);
-            int rows2 = matrix2.GetLength(0);
             int cols2 = matrix2.GetLength(1);
 
             float[,] result = new float[rows1, cols2];
@@ -331,7 +324,7 @@ namespace GraphPackage
 
                     for (int k = 0; k < cols1; k++)
                     {
-                        result[i, j] += matrix1[i, k] * (float)matrix2[k, j];
+                        result[i, j] += matrix1[i, k] * matrix2[k, j];
                     }
                 }
             }

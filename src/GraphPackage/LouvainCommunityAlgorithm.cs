@@ -93,7 +93,6 @@ namespace GraphPackage
         public Dictionary<int, List<Vertex>> FindCommunities()
         {
             float currentModularity = CalculateModularity();
-            int count = 0;
             bool improved = true;
             while (improved)
             {
@@ -133,7 +132,6 @@ namespace GraphPackage
                     {
                         communityAssignments[node] = originalCommunity;
                     }
-                    count++;
                 }
 
 

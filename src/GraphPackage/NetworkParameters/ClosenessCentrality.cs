@@ -24,7 +24,7 @@ namespace GraphPackage.NetworkParameters
                     result += path.hasPath ? path.GetDistance() : float.PositiveInfinity;
                 }
             }
-            return (float)(vertices.Count - 1) / result;
+            return (vertices.Count - 1) / result;
         }
     }
 }

@@ -66,7 +66,6 @@ namespace GraphPackage.SubnetworkAlgorithms
                 shortestPathGraph.AddVertex(vertex);
             }
             int[,] distanceMatrix = floydWarshalAlgorithm.shortestDistanceMatrix;
-            int distance = 0;
 
             for (int i = 0; i < steinerPoints.Count; i++)
             {
@@ -80,7 +79,7 @@ namespace GraphPackage.SubnetworkAlgorithms
                         // steinerPoints.
                         int first = original.GetVertexIndex(steinerPoints[i]);
                         int second = original.GetVertexIndex(steinerPoints[j]);
-                        distance = distanceMatrix[first, second];
+                        int distance = distanceMatrix[first, second];
 
                         if (distance != int.MaxValue)
                         {

@@ -93,7 +93,6 @@ namespace GraphPackage.SubnetworkAlgorithms
             
             int r1 = matrix1.GetLength(0);
             int c1 = matrix1.GetLength(1);
-            int r2 = matrix2.GetLength(0);
             int c2 = 1;
             float[,] matrix3 = new float[r1, c2];
 

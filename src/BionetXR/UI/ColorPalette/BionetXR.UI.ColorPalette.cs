@@ -37,12 +37,12 @@ namespace BionetXR.UI.ColorPalette
             gradient.SetKeys(colorKey, alphaKey);
 
             float step = 0;
-            float fNumColor = (float)1 / numColor;
+            float stepSize = 1f / numColor;
             for (int i = 0; i < numColor; i++)
             {
                 Color color = gradient.Evaluate(step);
                 colorList.Add(color);
-                step += fNumColor;
+                step += stepSize;
             }
 
             return colorList;
@@ -55,9 +55,7 @@ namespace BionetXR.UI.ColorPalette
             // codes are dropped, so the result can be shorter.
             for (int i = 0; i < 10; i++)
             {
-                
-                Color color = new Color();
-                if (ColorUtility.TryParseHtmlString(hexCodes[i], out color))
+                if (ColorUtility.TryParseHtmlString(hexCodes[i], out Color color))
                     colorList.Add(color);
             }
             return colorList;
