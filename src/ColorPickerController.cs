@@ -30,9 +30,9 @@ public class ColorPickerController : MonoBehaviour
         pickerMain.CurrentColor = currentColor;
     }
 
-    public void OnClickedCloseButton(GameObject gmo)
+    public void OnClickedCloseButton(GameObject panel)
     {
-        gmo.gameObject.SetActive(false);
+        panel.SetActive(false);
     }
     
     

@@ -372,8 +372,8 @@ public class GraphController : MonoBehaviour
         {
             // Tree edges are replaced by the graph's own edges, which carry the edgeObject to keep
             // visible.
-            Edge _edge = Graph.GetEdge(edge.startVertex, edge.endVertex);
-            visibleEdges.Add(_edge);
+            Edge graphEdge = Graph.GetEdge(edge.startVertex, edge.endVertex);
+            visibleEdges.Add(graphEdge);
         }
 
         ShowSpecificItems(visibleVertices, visibleEdges);
@@ -406,7 +406,7 @@ public class GraphController : MonoBehaviour
             nodes[i].vertexObject.MaterialHandler.SetEmmissionColor(color);
         }
 
-        // Edges are recoloured after the nodes, presumably from their end node colours.
+        // Edges are recoloured after the nodes, from their end nodes' new colours.
         foreach (EdgeObject edgeObject in graph3D.edgeObjects)
         {
             edgeObject.UpdateColor();

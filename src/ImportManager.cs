@@ -27,10 +27,10 @@ public class ImportManager : MonoBehaviour
     private void CreateSphereObject(ExportImport.ModelSphereObject mo)
     {
         // Each sphere gets its own material instance, so colours do not leak between spheres.
-        GameObject _go = GameObject.CreatePrimitive(PrimitiveType.Sphere);
-        _go.transform.position = mo.position;
-        _go.transform.localScale = mo.sphereSize;
-        Material material = _go.GetComponent<Renderer>().material;
+        GameObject sphere = GameObject.CreatePrimitive(PrimitiveType.Sphere);
+        sphere.transform.position = mo.position;
+        sphere.transform.localScale = mo.sphereSize;
+        Material material = sphere.GetComponent<Renderer>().material;
         material.color = Color.white;
         // Emission is doubled to make nodes glow; the keyword must be enabled for the emission
         // colour to show.

@@ -8,15 +8,15 @@ public class PDBFile : MonoBehaviour
 {
     public string downloadUrl = "https://files.rcsb.org/download/";
 
-    public IEnumerator Download(string file_name)
+    public IEnumerator Download(string fileName)
     {
         // The name is inserted into the URL as given, without escaping.
-        string url = downloadUrl + file_name + ".pdb";
+        string url = downloadUrl + fileName + ".pdb";
 
         UnityWebRequest uwr = new UnityWebRequest(url);
         uwr.method = UnityWebRequest.kHttpVerbGET;
         // Raw bytes go to a .txt file, deleted if the request aborts.
-        string resultFile = System.IO.Path.Combine(Application.persistentDataPath, file_name + ".txt");
+        string resultFile = System.IO.Path.Combine(Application.persistentDataPath, fileName + ".txt");
         var dh = new DownloadHandlerFile(resultFile);
         dh.removeFileOnAbort = true;
         uwr.downloadHandler = dh;
@@ -32,7 +32,7 @@ public class PDBFile : MonoBehaviour
         {
             Debug.Log("Download saved to: " + resultFile);
             // A .pdb copy of the saved file is also written next to it.
-            System.IO.File.Copy(resultFile, string.Format("{0}/{1}.pdb", Application.persistentDataPath, file_name), true);
+            System.IO.File.Copy(resultFile, string.Format("{0}/{1}.pdb", Application.persistentDataPath, fileName), true);
         }
         uwr.Dispose();
     }

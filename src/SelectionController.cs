@@ -65,14 +65,14 @@ public class SelectionController
 
     private List<VertexObject> GetSelectedVertices()
     {
-        List<VertexObject> selectedVeritces = new List<VertexObject>();
+        List<VertexObject> selectedVertices = new List<VertexObject>();
 
         if (graph != null)
         {
             // Same rule as for edges: with no graph, an empty list and no work.
-            selectedVeritces = (from i in graph.vertices where i.vertexObject.IsSelected == true select i.vertexObject).ToList();
+            selectedVertices = (from i in graph.vertices where i.vertexObject.IsSelected == true select i.vertexObject).ToList();
         }
 
-        return selectedVeritces;
+        return selectedVertices;
     }
 }

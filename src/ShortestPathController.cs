@@ -20,25 +20,25 @@ public class ShortestPathController : MonoBehaviour
         UnityEngine.Debug.Log("Searching shortest path...");
         // BFS counts hops, so edge weights play no part in the path.
         IShortestPathAlgorithm bfs = new BFS(graph);
-        List<Vertex> shortestPaths = bfs.FindShortestPath(start, end).vertexList;
+        List<Vertex> path = bfs.FindShortestPath(start, end).vertexList;
         UnityEngine.Debug.Log("Found shortest path.");
 
         // Highlights the vertices and edges of the shortest path
-        Vertex _preVertex = null;
-        foreach (Vertex vertex in shortestPaths)
+        Vertex preVertex = null;
+        foreach (Vertex vertex in path)
         {
             vertex.vertexObject.Mark();
             // Consecutive vertices of the path are joined by an edge; a missing edge is skipped.
-            if (_preVertex != null)
+            if (preVertex != null)
             {
-                Edge _edge = graph.GetEdge(vertex, _preVertex);
+                Edge edge = graph.GetEdge(vertex, preVertex);
 
-                if (_edge != null)
+                if (edge != null)
                 {
-                    _edge.edgeObject.Select();
+                    edge.edgeObject.Select();
                 }
             }
-            _preVertex = vertex;
+            preVertex = vertex;
         }
 
         // Run last, after the path is marked, so the path items stay opaque and the rest fade.
@@ -53,12 +53,12 @@ public class ShortestPathController : MonoBehaviour
     public static void ShowShortestPath(Graph graph, string startName, string endName)
     {
         // GetVertex returning null throws here before the null checks below are reached.
-        VertexObject _start = graph.GetVertex(startName).vertexObject;
-        VertexObject _end = graph.GetVertex(endName).vertexObject;
+        VertexObject start = graph.GetVertex(startName).vertexObject;
+        VertexObject end = graph.GetVertex(endName).vertexObject;
 
-        if (_start != null && _end != null)
+        if (start != null && end != null)
         {
-            ShowShortestPath(graph, _start.VertexModel, _end.VertexModel);
+            ShowShortestPath(graph, start.VertexModel, end.VertexModel);
         }
     }
 }

@@ -41,7 +41,7 @@ public class WireCube : MonoBehaviour
 
         // Each pair indexes vertices: four bottom edges, four top edges and four verticals. The
         // total of 12 must match the objects made in MakeEdges.
-        Vector2[] edges_array = new Vector2[]
+        Vector2[] edgePairs = new Vector2[]
            {
             new Vector2(0, 1),
             new Vector2(0, 2),
@@ -60,12 +60,12 @@ public class WireCube : MonoBehaviour
            };
 
         int i = 0;
-        foreach (Vector2 edge_ in edges_array)
+        foreach (Vector2 pair in edgePairs)
         {
             // i walks the edges list in step with the pairs, so there can be no more than 12
             // pairs.
             LineRenderer line = edges[i].GetComponent<LineRenderer>();
-            DrawLine(line, vertices[(int)edge_.x], vertices[(int)edge_.y]);
+            DrawLine(line, vertices[(int)pair.x], vertices[(int)pair.y]);
             i++;
         }
     }

@@ -113,7 +113,7 @@ namespace GraphPackage
         }
         public Color GetColor(Color c1, Color c2, float value)
         {
-            Gradient c1c2fGradient = new Gradient();
+            Gradient gradient = new Gradient();
             GradientColorKey[] colorKeys = new GradientColorKey[2];
             colorKeys[0].color = c1;
             colorKeys[0].time = 0.0f;
@@ -127,10 +127,10 @@ namespace GraphPackage
             alphaKeys[1].alpha = 0f;
             alphaKeys[1].time = 1.0f;
 
-            c1c2fGradient.SetKeys(colorKeys, alphaKeys); 
+            gradient.SetKeys(colorKeys, alphaKeys); 
 
 
-            Color finalColor = c1c2fGradient.Evaluate(value);
+            Color finalColor = gradient.Evaluate(value);
 
             return finalColor;
         }
@@ -218,9 +218,9 @@ namespace GraphPackage
 
         internal void UpdateEdgeObjects()
         {
-            foreach (EdgeObject vertex in edgeObjects)
+            foreach (EdgeObject edge in edgeObjects)
             {
-                vertex.UpdateLine();
+                edge.UpdateLine();
             }
         }
 
