@@ -7,6 +7,7 @@ using GraphPackage.SubnetworkAlgorithms;
 using System.Collections.Generic;
 using BionetXR.UI.ColorPalette;
 using System.Linq;
+using UnityEngine.Rendering;
 
 /// <summary>
 /// Owns the logical graph and its 3D view, the layout, selection and the subnetwork highlighting.
@@ -511,14 +512,14 @@ public class GraphController : MonoBehaviour
             Material material = sphere.GetComponent<Renderer>().material;
             material.color = new Color(1f, 1f, 1f, 0.5f);
             // Mode 3 is the standard shader's transparent rendering mode. The mode only names it: the
-            // blending (One, OneMinusSrcAlpha), depth writes, keyword and render queue are what make
-            // the alpha of 0.5 take effect.
+            // blending, depth writes, keyword and render queue are what make the alpha of 0.5 take
+            // effect.
             material.SetFloat("_Mode", 3);
-            material.SetFloat("_SrcBlend", 1);
-            material.SetFloat("_DstBlend", 10);
+            material.SetFloat("_SrcBlend", (int)BlendMode.One);
+            material.SetFloat("_DstBlend", (int)BlendMode.OneMinusSrcAlpha);
             material.SetFloat("_ZWrite", 0);
             material.EnableKeyword("_ALPHAPREMULTIPLY_ON");
-            material.renderQueue = 3000;
+            material.renderQueue = (int)RenderQueue.Transparent;
         }
     }
 

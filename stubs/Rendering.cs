@@ -238,4 +238,15 @@ namespace UnityEngine.Rendering
         Off,
         BlendProbes
     }
+
+    public enum BlendMode
+    {
+        One = 1,
+        OneMinusSrcAlpha = 10
+    }
+
+    public enum RenderQueue
+    {
+        Transparent = 3000
+    }
 }
