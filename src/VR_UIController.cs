@@ -11,10 +11,10 @@ public class VR_UIController : MonoBehaviour
     {
         // activeInHierarchy is also false under an inactive parent. In that case this activates
         // the panel and shows "Hide Panel".
-        bool toggle = networkViewPanel.activeInHierarchy;
-        networkViewPanel.SetActive(!toggle);
-        if (!toggle) showHideButtonText.SetText("Hide Panel");
-        else if (toggle) showHideButtonText.SetText("Show Panel");
+        bool isPanelShown = networkViewPanel.activeInHierarchy;
+        networkViewPanel.SetActive(!isPanelShown);
+        if (!isPanelShown) showHideButtonText.SetText("Hide Panel");
+        else showHideButtonText.SetText("Show Panel");
     }
 
     internal void LoadPreteinViewOptions(List<string> nodeNames)
