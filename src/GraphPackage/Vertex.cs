@@ -75,20 +75,11 @@ namespace GraphPackage
         /// </summary>
         public void UpdateNeighbors(Vertex vertex)
         {
-            if (neighbors == null)
-            {
-                neighbors = new List<Vertex>();
-                neighbors.Add(vertex);
-            }
-            else if (!neighbors.Contains(vertex))
+            if (!neighbors.Contains(vertex))
                 neighbors.Add(vertex);
         }
         public void UpdateConnectedEdges(Edge edge)
         {
-            if (incidentEdges == null)
-            {
-                incidentEdges = new List<Edge>();                
-            }          
             incidentEdges.Add(edge);
         }
 
